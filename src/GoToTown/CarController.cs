@@ -206,7 +206,7 @@ namespace GoToTown
 
 
 		
-        void TryMoveTowards(Vector3 targetPos)
+        public void TryMoveTowards(Vector3 targetPos)
         {			
             Vector3 directionToTarget = targetPos - transform.position;
             directionToTarget.Normalize();

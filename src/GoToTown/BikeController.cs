@@ -1,0 +1,13 @@
+namespace GoToTown
+{
+    /// <summary>
+    /// A CarController for bikes, whose callers pass the handbrake as a bool.
+    /// </summary>
+    public class BikeController : CarController
+    {
+        public void SetVehicleControllerControls(float steerInput, float throttleInput, float brakeInput, bool handbrake)
+        {
+            SetVehicleControllerControls(steerInput, throttleInput, brakeInput, handbrake ? 1 : 0);
+        }
+    }
+}

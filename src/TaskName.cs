@@ -1,0 +1,7 @@
+public enum TaskName
+{
+    none,
+    Home_WifeToWork,
+    Home_WifeToDanceClub,
+    PedestrianToLunch
+}
