@@ -56,10 +56,12 @@ public static class CityScene
     /// <summary>A car with its door points, a DriverDoor trigger, a wheel and its physics kit.</summary>
     static T Car<T>(string name, GameObject scene, Vector3 pos, bool withDoor, params Type[] extra) where T : CarController
     {
-        var car = Make(name, scene, pos, typeof(Rigidbody), typeof(EVP.VehicleController));
+        // Cars run on the EVP kit, the bike on the other one.
+        bool evp = typeof(T) != typeof(BikeController);
+        var car = Make(name, scene, pos, typeof(Rigidbody), evp ? typeof(EVP.VehicleController) : typeof(VehicleControl));
         var control = car.AddComponent<T>();
         foreach (var t in extra) car.AddComponent(t);
-        control.physType = PhysType.EVP;
+        control.physType = evp ? PhysType.EVP : PhysType.RCK;
         control.leftDoor = Make(name + "LeftDoor", car, new Vector3(-0.9f, 0.5f, 0.3f)).transform;
         control.driversPos = Make(name + "DriversPos", car, new Vector3(-0.4f, 0.5f, 0)).transform;
         control.afterDoorOpeningPos = Make(name + "AfterDoorPos", car, new Vector3(-1.2f, 0, 0.3f)).transform;

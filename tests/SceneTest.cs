@@ -18,6 +18,9 @@ public abstract class SceneTest : IDisposable
         UserPrefs.currentLevel = 1;
         UserPrefs.currentEpisode = 1;
         UserPrefs.accelerometerFactor = 2;
+        Input.SetAxis("Vertical", 0);
+        Input.acceleration = Vector3.zero;
+        foreach (KeyCode key in Enum.GetValues(typeof(KeyCode))) Input.SetKey(key, false);
         CityScene.Build();
         Engine.Frame();
     }
