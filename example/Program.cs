@@ -1,9 +1,10 @@
-// The host's part: builds the city scene and plays the commands typed on standard input, one a line.
+// The host's part: builds the city scene and plays the commands typed on standard input, one a line (a name with spaces in double quotes).
 using System;
 using System.Collections;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class Program
@@ -16,7 +17,7 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
             if (words.Length == 0 || words[0].StartsWith("#")) continue;
             try
             {
@@ -105,10 +106,10 @@ public static class Program
         if (t == typeof(int)) return int.Parse(s, inv);
         if (t == typeof(float)) return float.Parse(s, inv);
         if (t.IsEnum) return Enum.Parse(t, s);
-        if (t == typeof(Vector3))
+        if (t == typeof(Vector3) || t == typeof(Vector2))
         {
             var v = s.Trim('(', ')').Split(',').Select(x => float.Parse(x, inv)).ToArray();
-            return new Vector3(v[0], v[1], v[2]);
+            return t == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v[2]);
         }
         if (t == typeof(GameObject)) return Find(s);
         if (typeof(Component).IsAssignableFrom(t)) return Components(Find(s)).First(t.IsInstanceOfType);
