@@ -60,6 +60,9 @@ public static class Program
             case "show":
                 Show(Find(w[1]));
                 break;
+            case "gizmos":
+                foreach (var drawn in Gizmos.drawn) Console.WriteLine(drawn);
+                break;
             default:
                 Console.WriteLine("? unknown command " + w[0]);
                 break;
@@ -121,7 +124,7 @@ public static class Program
         var parent = g.transform.parent;
         Console.WriteLine(g.name + " active=" + g.activeInHierarchy + " parent=" + (parent != null ? parent.name : "none")
             + " pos=" + g.transform.position + " rot=" + g.transform.eulerAngles);
-        foreach (var c in Components(g).Where(x => !(x is Transform)))
+        foreach (var c in Components(g).Where(x => x.GetType() != typeof(Transform)))
         {
             var name = c.GetType().Name;
             var enabled = c.GetType().GetMember("enabled").FirstOrDefault() as PropertyInfo;
@@ -135,6 +138,7 @@ public static class Program
 
     static string Format(object v)
     {
+        if (v is Mesh) return ((Mesh)v).vertices.Length + " vertices";
         if (v is UnityEngine.Object) return (UnityEngine.Object)v ? ((UnityEngine.Object)v).name : "null";
         if (v == null) return "null";
         if (v is IDictionary) return "{" + string.Join(", ", ((IDictionary)v).Keys.Cast<object>().Select(k => k + ": " + Format(((IDictionary)v)[k]))) + "}";

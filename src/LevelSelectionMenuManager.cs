@@ -18,9 +18,9 @@ public class LevelSelectionMenuManager : MonoBehaviour
 
     public void RefreshStatus()
     {
-        // This uses episode 0's unlock count whatever the current episode is. With 8 levels per
-        // panel, 9 unlocked levels gives panel 1.
-        int CurrentPanel = (UserPrefs.unlockLevelsArrays[0] - 1) / levelsPerPanel;
+        // This uses the current episode's unlock count. With 8 levels per panel, 9 unlocked levels
+        // gives panel 1.
+        int CurrentPanel = (UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode - 1] - 1) / levelsPerPanel;
         currentPanel = CurrentPanel;
 
         // This gathers only active buttons in the loaded scenes, so it has to run after the level
@@ -31,7 +31,7 @@ public class LevelSelectionMenuManager : MonoBehaviour
 
     void Update()
     {
-
+        dragPanel.anchoredPosition = new Vector2(MoveVector.x, dragPanel.anchoredPosition.y);
     }
     public void Back()
     {
@@ -49,8 +49,8 @@ public class LevelSelectionMenuManager : MonoBehaviour
     }
     public void Left()
     {
-        // Each page moves 900 units, and the offset is clamped to 0..-3400. MoveVector is only
-        // stored, and dragPanel is not moved here.
+        // Each page moves 900 units, and the offset is clamped to 0..-3400. Update moves dragPanel
+        // to MoveVector.
         MoveVector.x = Mathf.Clamp(MoveVector.x + (900), -3400, 0);
     }
 
