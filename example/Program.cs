@@ -51,8 +51,9 @@ public static class Program
                 break;
             case "set":
                 var typeAndField = w[2].Split('.');
-                var target = Component(Find(w[1]), typeAndField[0]);
-                var member = target.GetType().GetMember(typeAndField[1]).First();
+                // The object "-" sets a static field of the named type (UserPrefs, Constants).
+                var target = w[1] == "-" ? null : Component(Find(w[1]), typeAndField[0]);
+                var member = (target != null ? target.GetType() : typeof(UserPrefs).Assembly.GetType(typeAndField[0])).GetMember(typeAndField[1]).First();
                 var field = member as FieldInfo;
                 if (field != null) field.SetValue(target, Parse(w[3], field.FieldType));
                 else ((PropertyInfo)member).SetValue(target, Parse(w[3], ((PropertyInfo)member).PropertyType));
@@ -129,7 +130,7 @@ public static class Program
             var name = c.GetType().Name;
             var enabled = c.GetType().GetMember("enabled").FirstOrDefault() as PropertyInfo;
             if (enabled != null) Console.WriteLine("  " + name + ".enabled = " + Format(enabled.GetValue(c)));
-            foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
             {
                 Console.WriteLine("  " + name + "." + f.Name + " = " + Format(f.GetValue(c)));
             }

@@ -230,15 +230,15 @@ public class HUDMenuEventListner : MonoBehaviour {
 		if (SingeltonBase<GameManager>.Instance.GetCurrentGameState () != GameManager.GameState.GAMEPLAY) {
 			return;
 		}
-		// onClickFwdDrive sets isBackDrive to true and onClickRwdDrive sets it to false. The
+		// onClickFwdDrive sets isBackDrive to false and onClickRwdDrive sets it to true. The
 		// forward pedal reverses only while isBackDrive is true.
-		isBackDrive = true;
+		isBackDrive = false;
 	}
 	public void onClickRwdDrive(){
 		if (SingeltonBase<GameManager>.Instance.GetCurrentGameState () != GameManager.GameState.GAMEPLAY) {
 			return;
 		}
-		isBackDrive = false;
+		isBackDrive = true;
 	}
 	public void onPressTurnLeft(bool isDown){
 		if (SingeltonBase<GameManager>.Instance.GetCurrentGameState () != GameManager.GameState.GAMEPLAY) {
@@ -525,9 +525,9 @@ public class HUDMenuEventListner : MonoBehaviour {
     public void OnBuyVehicleClicked()
     {
         Constants.userCanControl = true;
-        // The comparison is strict, so a balance equal to the price goes to OUTOFCOINS. Control is
-        // given back before the check on both paths.
-        if (UserPrefs.totalCoins > vehicleBuyCaller.carStats.price)
+        // A balance equal to the price buys the car. Control is given back before the check on
+        // both paths.
+        if (UserPrefs.totalCoins >= vehicleBuyCaller.carStats.price)
 		{
 			SingeltonBase<GameManager>.Instance.AddCoins (-vehicleBuyCaller.carStats.price);
 			UpdateCoinText ();
