@@ -6,7 +6,7 @@ internal static class StubVehicleDrive
     private const float Acceleration = 8f;
     private const float TopSpeed = 20f;
     private const float BrakeDeceleration = 15f;
-    private const float TurnRate = 3f;
+    private const float TurnRate = 12f;
 
     /// <summary>
     /// One physics step: throttle (negative for reverse) changes the speed along the car's forward,

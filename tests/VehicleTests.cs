@@ -121,10 +121,10 @@ public class VehicleTests : SceneTest
         Assert.True(Get<VehicleFollowInput>("PoliceCar").enabled);
 
         hud.ToggleSitButton();
-        Run(1.5f);
         Assert.True(traffic.GetComponent<TSTrafficAI>().enabled);
         Assert.True(traffic.GetComponent<TSCarControl>().enabled);
         Assert.True(traffic.isAICar);
+        Run(1.5f);
         Assert.Equal(Constants.tagTrafficVehicle, traffic.tag);
     }
 

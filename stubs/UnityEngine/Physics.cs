@@ -65,7 +65,8 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-        public GameObject gameObject { get { return collider.gameObject; } }
+        /// <summary>As Unity's: the object of the body hit, or of the collider where it has none.</summary>
+        public GameObject gameObject { get { var body = collider.attachedRigidbody; return body != null ? body.gameObject : collider.gameObject; } }
     }
 
     public struct RaycastHit
