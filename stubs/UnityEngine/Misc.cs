@@ -92,9 +92,8 @@ namespace UnityEngine
     {
         public bool mute;
         public float volume = 1;
-        public bool isPlaying;
         public readonly List<string> played = new List<string>();
-        public void Play() { isPlaying = true; }
+        public void Play() { }
         public void PlayOneShot(AudioClip clip) { played.Add(clip.name); }
     }
 
