@@ -135,7 +135,7 @@ public class HUDMenuEventListner : MonoBehaviour {
 		// time and stops while timeScale is 0.
 		time += Time.deltaTime;
         if (timerLabel)
-            timerLabel.text = string.Format("{0:0} : {1:00}", Mathf.Floor(time / 60), time%60);
+            timerLabel.text = string.Format("{0:0} : {1:00}", Mathf.Floor(time / 60), Mathf.Floor(time%60));
         // accelerometerFactor picks the steering mode: 0 is the wheel, 1 is tilt, 2 is buttons.
         // Mode 2 has no clamp, so holding a turn keeps growing steerPressedTime until the button
         // is released and it resets to 0.

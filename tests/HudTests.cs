@@ -50,7 +50,7 @@ public class HudTests : SceneTest
         Run(0.1f);
         Assert.Equal(0, accelPressedTime);
         Assert.Equal(0, steerPressedTime);
-        Run(1);
+        Run(1.5f);
         Assert.Equal("0 : 01", Get<Text>("TimerLabel").text);
     }
 

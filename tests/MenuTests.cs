@@ -36,10 +36,14 @@ public class MenuTests : SceneTest
         ops.LevelFailUpgradeVehicle();
         Assert.False(Shown("Map", "HUD", "Joystick"));
         ops.ReviveCarNew();
+        Assert.True(Shown("Map"));
         Run(0.9f);
         Assert.False(Shown("HUD"));
         Run(0.2f);
         Assert.True(Shown("HUD"));
+        ops.LevelComplete();
+        Run(2.1f);
+        Assert.Equal(GameManager.GameState.LEVELCOMPLETE, State);
     }
 
     [Fact]

@@ -147,11 +147,22 @@ public class VehicleTests : SceneTest
         Assert.Equal(PersonMode.Drive, player.personMode);
         Assert.True(Get<AudioSource>("SoundManager").mute);
         Assert.Equal(3.5f, Get<EVP.VehicleCameraController>("Camera").smoothFollow.distance);
+        Run(0.5f);
 
         hud.ToggleSitButton();
         Assert.Equal(PersonMode.FreeWalk, player.personMode);
         Assert.Null(player.transform.parent);
         Assert.False(Get<AudioSource>("SoundManager").mute);
+        Run(1);
+        Assert.False(Find("GetOutCar").activeSelf);
+
+        player.transform.position = new Vector3(5, 0, 0);
+        Run(0.1f);
+        player.transform.position = new Vector3(-5, 0, 0);
+        Run(0.1f);
+        Assert.True(Find("GetInCar").activeSelf);
+        hud.ToggleSitButton();
+        Assert.Same(player.bikeControl.transform, player.transform.parent);
     }
 
     [Fact]

@@ -9,5 +9,13 @@ namespace GoToTown
         {
             SetVehicleControllerControls(steerInput, throttleInput, brakeInput, handbrake ? 1 : 0);
         }
+
+        /// <summary>
+        /// A bike goes back to its own tag, by which DoorHelper selects it.
+        /// </summary>
+        public new void AssignITSTag()
+        {
+            AssignTag("Bike");
+        }
     }
 }

@@ -156,6 +156,8 @@ namespace GoToTown
         }
         public void ReviveCarNew()
         {
+            levelPlaying = true;
+            Map.SetActive(true);
             Invoke("DelayedRevivePerson", 1.0f);
         }
 

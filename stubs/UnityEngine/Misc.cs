@@ -151,7 +151,6 @@ namespace UnityEngine
             ? File.ReadAllLines(file).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
             : new Dictionary<string, int>();
 
-        public static bool HasKey(string key) { return ints.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0) { int v; return ints.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { ints[key] = value; }
         public static void Save() { File.WriteAllLines(file, ints.Select(p => p.Key + "=" + p.Value)); }
