@@ -145,7 +145,8 @@ public static class CityScene
         walker.layer = LayerMask.NameToLayer("Enemy");
         walker.GetComponent<Rigidbody>().drag = 5;
         walker.GetComponent<CapsuleCollider>().center = new Vector3(0, 1.5f, 0);
-        Sphere(walker, 3, true, 1);
+        // The talk trigger is an untagged child, heard by PedestrianTalkTrigger through the pedestrian's body.
+        Sphere(Make("TalkTrigger", walker), 3, true, 1);
         Make("GTT_TriggerManager", scene, typeof(GTT_TriggerManager)).GetComponent<GTT_TriggerManager>().taskTriggers =
             new[] { null, null, null, Hidden(Make("LunchTrigger", scene, new Vector3(40, 0, 40))) };
 

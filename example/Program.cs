@@ -14,6 +14,8 @@ public static class Program
     public static void Main()
     {
         CityScene.Build();
+        // Unity runs the scene's first frame (Awake, Start) before any input reaches it.
+        Engine.Frame();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -59,7 +61,7 @@ public static class Program
                 else ((PropertyInfo)member).SetValue(target, Parse(w[3], ((PropertyInfo)member).PropertyType));
                 break;
             case "show":
-                Show(Find(w[1]));
+                foreach (var g in FindAll(w[1])) Show(g);
                 break;
             case "gizmos":
                 foreach (var drawn in Gizmos.drawn) Console.WriteLine(drawn);
@@ -72,8 +74,15 @@ public static class Program
 
     static GameObject Find(string name)
     {
-        var found = CityScene.Find(name) ?? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
-        if (found == null) throw new ArgumentException("no object " + name);
+        return FindAll(name)[0];
+    }
+
+    /// <summary>The scene's object of that name, else every active object so named (arrows, effects made at run time).</summary>
+    static GameObject[] FindAll(string name)
+    {
+        var named = CityScene.Find(name);
+        var found = named != null ? new[] { named } : UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).ToArray();
+        if (found.Length == 0) throw new ArgumentException("no object " + name);
         return found;
     }
 
@@ -89,22 +98,47 @@ public static class Program
         return g.GetComponents<Component>();
     }
 
-    /// <summary>Calls the public method on the first component that has it, as a UI button or animation event would.</summary>
+    /// <summary>Calls the public method on the first component that has it, as a UI button or animation event would; an
+    /// overload whose parameters do not read the arguments gives way to the next. A result and the ref arguments are printed.</summary>
     static void Click(GameObject g, string methodName, string[] args)
     {
+        Exception unread = null;
         foreach (var c in Components(g))
         {
-            var m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == methodName && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && args.Length <= x.GetParameters().Length);
-            if (m == null) continue;
-            var ps = m.GetParameters();
-            m.Invoke(c, ps.Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray());
-            return;
+            foreach (var m in c.GetType().GetMethods().Where(x => x.Name == methodName && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && args.Length <= x.GetParameters().Length))
+            {
+                var ps = m.GetParameters();
+                object[] values;
+                try
+                {
+                    values = ps.Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+                }
+                catch (Exception e)
+                {
+                    unread = e;
+                    continue;
+                }
+                var result = m.Invoke(c, values);
+                var shown = ps.Where(p => p.ParameterType.IsByRef).Select(p => p.Name + "=" + Format(values[p.Position])).ToList();
+                if (m.ReturnType != typeof(void)) shown.Insert(0, Format(result));
+                if (shown.Count > 0) Console.WriteLine(g.name + "." + methodName + " = " + string.Join(" ", shown));
+                return;
+            }
         }
-        throw new ArgumentException(g.name + " has no method " + methodName);
+        throw unread ?? new ArgumentException(g.name + " has no method " + methodName);
     }
 
     static object Parse(string s, Type t)
     {
+        if (t.IsByRef) return Parse(s, t.GetElementType());
+        if (t.IsArray)
+        {
+            // An array's items are separated by ';'.
+            var items = s.Split(';');
+            var array = Array.CreateInstance(t.GetElementType(), items.Length);
+            for (int i = 0; i < items.Length; i++) array.SetValue(Parse(items[i], t.GetElementType()), i);
+            return array;
+        }
         if (t == typeof(string)) return s;
         if (t == typeof(bool)) return bool.Parse(s);
         if (t == typeof(int)) return int.Parse(s, inv);

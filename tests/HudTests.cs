@@ -249,9 +249,12 @@ public class HudTests : SceneTest
 
         var fight = Get<PlayerFightHandler>("Player");
         var health = Get<HealthEnemy>("Pedestrian");
-        // The pedestrian's body is 2.1 units ahead, then 1.5.
-        Find("Player").transform.position = new Vector3(0, 0, 13.4f);
-        fight.MeleeDamageEnemy(0);
+        // The pedestrian is 4.5 units ahead (his talk sphere in reach is no target), 2.1, then 1.5.
+        foreach (var z in new[] { 11.5f, 13.4f })
+        {
+            Find("Player").transform.position = new Vector3(0, 0, z);
+            fight.MeleeDamageEnemy(0);
+        }
         Find("Player").transform.position = new Vector3(0, 0, 14);
         fight.MeleeDamageEnemy(1);
         Assert.Equal(100, health.health);

@@ -91,4 +91,17 @@ public class MapTests : SceneTest
         Assert.Contains("WireSphere (50.00, 0.00, 0.00) 3 RGBA(1.000, 0.920, 0.016, 1.000)", Gizmos.drawn);
         Assert.Contains("Line (0.00, 0.00, 0.00) (50.00, 0.00, 0.00) RGBA(1.000, 0.000, 1.000, 1.000)", Gizmos.drawn);
     }
+
+    [Fact]
+    public void RoutesAndJunctionsArePlayedFromTheExample()
+    {
+        var shown = Play("click Route UpdateRoute (0,0,0);(20,0,0);(20,0,-20)\nshow \"Map_Arrow(Clone)\"\nframes 120\n"
+            + "click \"Signal (4)\" FindPath 1 4 -1;-1;-1;-1\nclick \"Signal (1)\" GetDistanceFromRoads (25,2) (-1,0) 1000\n"
+            + "click HUD onClickPauseButton\nclick GameManager ChangeState GAMEPLAY\n");
+        Assert.Equal(5, shown.Split("Map_Arrow(Clone) active=True").Length - 1);
+        Assert.Contains("pos=(9.00, 500.00, 0.00)", shown);
+        Assert.Contains("Signal (4).FindPath = True oldPath=[1, 2, 3, 4]", shown);
+        Assert.Contains("Signal (1).GetDistanceFromRoads = ", shown);
+        Assert.EndsWith("GameState: PAUSED\nGameState: GAMEPLAY\n", shown);
+    }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -171,12 +170,7 @@ public class MenuTests : SceneTest
         File.Delete(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt"));
         Get<LevelSelectionMenuListnerNew>("4").OnClick();
         GameManager.Instance.AddCoins(123);
-        var example = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
-        { RedirectStandardInput = true, RedirectStandardOutput = true });
-        example.StandardInput.Write("frames 1\nshow Selected4\nshow Lock5\nshow CoinText\n");
-        example.StandardInput.Close();
-        var shown = example.StandardOutput.ReadToEnd();
-        example.WaitForExit();
+        var shown = Play("frames 1\nshow Selected4\nshow Lock5\nshow CoinText\n");
         Assert.Contains("Selected4 active=True", shown);
         Assert.Contains("Lock5 active=False", shown);
         Assert.Contains("Text.text = $123", shown);

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +40,18 @@ public abstract class SceneTest : IDisposable
     protected static T Get<T>(string name)
     {
         return CityScene.Find(name).GetComponent<T>();
+    }
+
+    /// <summary>What the example prints for these commands, played in a process of its own.</summary>
+    protected static string Play(string commands)
+    {
+        var example = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+        { RedirectStandardInput = true, RedirectStandardOutput = true });
+        example.StandardInput.Write(commands);
+        example.StandardInput.Close();
+        var shown = example.StandardOutput.ReadToEnd();
+        example.WaitForExit();
+        return shown;
     }
 
     protected static void Run(float seconds)
