@@ -147,5 +147,12 @@ public class TrafficTests : SceneTest
         markers.RemovePoliceVehicleIndicator(car);
         Engine.Frame();
         Assert.Empty(Markers());
+
+        var early = new GameObject("EarlyMarkers").AddComponent<MapBusStopIndicator>();
+        early.indicatorPrefab = new GameObject();
+        MapBusStopIndicator.instance.AddPoliceVehicleIndicator(car);
+        Engine.Frame();
+        Assert.Contains(new Vector3(car.position.x, 520, car.position.z),
+            Object.FindObjectsOfType<Transform>().Where(t => t.parent == early.transform).Select(t => t.position));
     }
 }

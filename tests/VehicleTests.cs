@@ -88,6 +88,16 @@ public class VehicleTests : SceneTest
     }
 
     [Fact]
+    public void ParkedCarTurnsItsPhysicsOffASecondAfterStartEvenWithoutTheSceneManager()
+    {
+        Find("GTTSceneManager").SetActive(false);
+        Run(1.1f);
+        var car = Find("Car");
+        Assert.True(car.GetComponent<Rigidbody>().isKinematic);
+        Assert.False(car.GetComponent<EVP.VehicleController>().enabled);
+    }
+
+    [Fact]
     public void SitButtonInDriveWalksThePlayerOutUpright()
     {
         EnterCarAtItsDoor();

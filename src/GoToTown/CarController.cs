@@ -251,7 +251,7 @@ namespace GoToTown
         {
             if (isAICar) return;
 
-            if (GTTSceneManager.instance.currentScene == SceneName.main)
+            if (GTTSceneManager.instance && GTTSceneManager.instance.currentScene == SceneName.main)
             {
                 if (arrow && GTTSceneManager.instance && GTTSceneManager.instance.currentScene == SceneName.main)
                 {

@@ -9,7 +9,7 @@ namespace Map
     public class MapBusStopIndicator : MonoBehaviour
     {
         public GameObject indicatorPrefab;
-        private List<Transform> indicationVehicles;
+        private List<Transform> indicationVehicles = new List<Transform>();
         private GameObject[] indicators;
 
         public static MapBusStopIndicator instance;
@@ -18,7 +18,6 @@ namespace Map
         void Start()
         {
             indicators = new GameObject[10];
-            indicationVehicles = new List<Transform>();
             for (int i = 0; i < 10; i++)
             {
                 indicators[i] = Instantiate(indicatorPrefab);

@@ -403,11 +403,12 @@ namespace Map
                 {
                     if (leadsToSignals[i].leadsToSignals.Count > 0)
                     {
+                        newSignal_flag = true;
                         for (int j = 0; j < leadsToSignals[i].leadsToSignals.Count; j++)
                         {
-                            if (leadsToSignals[i].leadsToSignals[j].GetInstanceID() != gameObject.GetInstanceID())
+                            if (leadsToSignals[i].leadsToSignals[j].gameObject.GetInstanceID() == gameObject.GetInstanceID())
                             {
-                                newSignal_flag = true;
+                                newSignal_flag = false;
                             }
                         }
                         if (newSignal_flag)
