@@ -6,9 +6,10 @@ using Xunit;
 
 public class TrafficTests : SceneTest
 {
-    static Vector3[] Markers()
+    static Vector3[] Markers(Transform parent = null)
     {
-        return Object.FindObjectsOfType<Transform>().Where(t => t.parent == Find("PoliceMarkers").transform).Select(t => t.position).ToArray();
+        parent = parent ?? Find("PoliceMarkers").transform;
+        return Object.FindObjectsOfType<Transform>().Where(t => t.parent == parent).Select(t => t.position).ToArray();
     }
 
     static void Chase()
@@ -152,7 +153,6 @@ public class TrafficTests : SceneTest
         early.indicatorPrefab = new GameObject();
         MapBusStopIndicator.instance.AddPoliceVehicleIndicator(car);
         Engine.Frame();
-        Assert.Contains(new Vector3(car.position.x, 520, car.position.z),
-            Object.FindObjectsOfType<Transform>().Where(t => t.parent == early.transform).Select(t => t.position));
+        Assert.Contains(new Vector3(car.position.x, 520, car.position.z), Markers(early.transform));
     }
 }
